@@ -1,8 +1,8 @@
 // Stand-in for the Unity engine's text, rendering, camera, particle and sound components: they
 // keep their state and draw or play nothing.
 namespace UnityEngine {
-	public enum TextAlignment { Left, Center, Right }
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+	public enum TextAlignment { Left, Center }
+	public enum TextAnchor { UpperLeft, MiddleCenter }
 	public enum TextureFormat { ARGB32 }
 	public enum RenderingPath { UsePlayerSettings, VertexLit, Forward, DeferredLighting }
 

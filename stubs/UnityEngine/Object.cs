@@ -55,10 +55,6 @@ namespace UnityEngine {
 			}
 			return component ? copy.GetComponent(original.GetType()) : copy;
 		}
-
-		public override string ToString() {
-			return name;
-		}
 	}
 
 	public sealed class GameObject : Object {

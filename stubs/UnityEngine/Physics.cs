@@ -6,17 +6,13 @@ using System.Collections.Generic;
 namespace UnityEngine {
 	public class Collider : Component {
 		public bool isTrigger;
-
-		public virtual Bounds bounds {
-			get { return new Bounds(transform.position, Vector3.zero); }
-		}
 	}
 
 	public class BoxCollider : Collider {
 		public Vector3 center;
 		public Vector3 size = Vector3.one;
 
-		public override Bounds bounds {
+		public Bounds bounds {
 			get { return new Bounds(transform.position + center, size); }
 		}
 
@@ -69,14 +65,12 @@ namespace UnityEngine {
 			}
 			// The position is set before the messages, so a script that moves the player keeps its move.
 			transform.position = to;
-			List<KeyValuePair<BoxCollider, string>> triggers = new List<KeyValuePair<BoxCollider, string>>();
 			foreach(BoxCollider box in boxes) {
 				if(!box.isTrigger) continue;
 				bool wasIn = box.Contains(from), isIn = box.Contains(to), crossed = box.Crosses(from, to);
-				if(!wasIn && (isIn || crossed)) triggers.Add(new KeyValuePair<BoxCollider, string>(box, "OnTriggerEnter"));
-				if(!isIn && (wasIn || crossed)) triggers.Add(new KeyValuePair<BoxCollider, string>(box, "OnTriggerExit"));
+				if(!wasIn && (isIn || crossed)) box.gameObject.Send("OnTriggerEnter", this);
+				if(!isIn && (wasIn || crossed)) box.gameObject.Send("OnTriggerExit", this);
 			}
-			foreach(KeyValuePair<BoxCollider, string> t in triggers) t.Key.gameObject.Send(t.Value, this);
 			foreach(BoxCollider box in hits) gameObject.Send("OnControllerColliderHit", box);
 		}
 	}
