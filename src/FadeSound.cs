@@ -45,7 +45,7 @@ public class FadeSound : MonoBehaviour {
 			Destroy(this);
 		}else{
 			if(fadeOut)
-				target.volume = time / origTime;
+				target.volume = origVolume * time / origTime;
 			else{
 				// Example: origTime 4 and origVolume 0.8, one second in, gives 0.8 * 1 / 4 = 0.2.
 				target.volume = origVolume * (origTime - time)/ origTime;

@@ -27,8 +27,8 @@ public class FadeSoundOut : MonoBehaviour {
 			target.volume = origVolume;
 			Destroy(this);
 		}else{
-			// Example: fading over 4 s with 1 s left gives 0.25.
-			target.volume = time / origTime;
+			// Example: fading over 4 s with 1 s left gives 0.25 of the starting volume.
+			target.volume = origVolume * time / origTime;
 		}
 	}
 }

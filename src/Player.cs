@@ -71,6 +71,9 @@ public class Player : MonoBehaviour {
 	private float particleAmount = 1.0f;
 	public float maxLabelDistance = 350f;
 	public float fadeLabelDistance = 300f;
+	// Button presses last one rendered frame, which may run no physics step, so Update keeps them
+	// until FixedUpdate reads them.
+	private bool resetPressed, escapePressed, homePressed;
 
 	//===============================================================================================//
 	private void Start () {
@@ -174,6 +177,13 @@ public class Player : MonoBehaviour {
 	}
 
 	//===============================================================================================//
+	private void Update() {
+		resetPressed |= Input.GetButtonDown("ResetJump");
+		escapePressed |= Input.GetButtonDown("Escape");
+		homePressed |= Input.GetKeyDown(KeyCode.Home);
+	}
+
+	//===============================================================================================//
 	private void FixedUpdate() {
 		if(GameStates.gameState >= 0) {
 			// Headset cameras are turned off while in the menu and turned back on here when play
@@ -243,24 +253,25 @@ public class Player : MonoBehaviour {
 			velocity = Vector3.zero;
 		}
 
-		if(Input.GetButtonDown("ResetJump") && GameStates.gameState >= 0) {
+		if(resetPressed && GameStates.gameState >= 0) {
 			GameStates.gameState = 0;
 			Reset();
 		}
 
-		if(Input.GetButtonDown("Escape")) {
+		if(escapePressed) {
 			Reset();
 			// Escape returns to the gameover screen with the current score.
 			MainMenu.instance.Reset("gameover");
 			GameStates.gameState = -1;
 		}
 
-		if(Input.GetKeyDown(KeyCode.Home)) {
+		if(homePressed) {
 			if(controlMode == CameraMode.PC) {
 				ChangeCamera(CameraMode.Rift);
 			} else {
 				ChangeCamera(CameraMode.PC);
 			}
 		}
+		resetPressed = escapePressed = homePressed = false;
 	}
 }

@@ -66,9 +66,8 @@ public class Server : MonoBehaviour
 		
 		// Allows up to 512 connections; NAT punchthrough is turned on only when this machine has
 		// no public address.
-		Network.InitializeServer(512, port, !Network.HavePublicAddress());
-		// Cleared again in OnServerInitialized once the server is up.
-		connecting = true;
+		// Cleared again in OnServerInitialized once the server is up; a failed start leaves it false.
+		connecting = Network.InitializeServer(512, port, !Network.HavePublicAddress()) == NetworkConnectionError.NoError;
 	}
 	
 	void OnServerInitialized()

@@ -30,13 +30,15 @@ public class OnlineTests : GameTest {
 	}
 
 	[Fact]
-	public void HostingOnAPortInUseStartsNothing() {
+	public void HostingOnAPortInUseStartsNothingAndHostingCanBeTriedAgain() {
 		TcpListener taken = new TcpListener(IPAddress.Loopback, Server.defaultPort);
 		taken.Start();
 		Run("Down", "Accept", "Accept", "wait 0.5");
 		taken.Stop();
 		Assert.DoesNotContain("Server started", log.ToString());
 		Assert.Empty(PlayerRemote.players);
+		Run("Escape", "Down", "Accept", "Down", "Accept", "Accept", string.Empty);
+		Assert.Contains("Server started", log.ToString());
 	}
 
 	[Fact]

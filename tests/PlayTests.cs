@@ -94,10 +94,14 @@ public class PlayTests : GameTest {
 		Until(() => GameStates.gameState != 1);
 		Assert.Contains("> Main Menu", Run("wait 1", "Up"));
 		Assert.Contains("> Jump Again!", Run("Up"));
+		FatController.instance.victory.volume = 0.5f;
 		Assert.Contains("state 0", Run("Accept"));
 		Assert.InRange(FatController.instance.radio.volume, 0f, 0.01f);
-		Run("wait 4.1");
+		Run("wait 1");
+		Assert.InRange(FatController.instance.victory.volume, 0.37f, 0.38f);
+		Run("wait 3.1");
 		Assert.False(FatController.instance.victory.isPlaying);
+		Assert.Equal(0.5f, FatController.instance.victory.volume);
 		Assert.True(FatController.instance.radio.isPlaying);
 		Assert.Equal(1f, FatController.instance.radio.volume);
 	}
@@ -105,17 +109,17 @@ public class PlayTests : GameTest {
 	[Fact]
 	public void ResetJumpEscapeAndHomeInPlay() {
 		StepOff();
-		Run("wait 1", "ResetJump");
+		Run("wait 1", "ResetJump", string.Empty);
 		Assert.Equal(0, GameStates.gameState);
 		Assert.Equal(new Vector3(0, 5000, 0), position);
-		Run("Home");
+		Run("Home", string.Empty);
 		Assert.False(Player.instance.cameraPC.gameObject.activeSelf);
 		Assert.True(Player.instance.cameraRift[0].gameObject.activeSelf);
 		Assert.True(Player.instance.cameraRift[0].enabled);
-		Assert.Contains("> Jump Again!", Run("Escape"));
+		Assert.Contains("> Jump Again!", Run("Escape", string.Empty));
 		Run(string.Empty);
 		Assert.False(Player.instance.cameraRift[0].enabled);
-		Run("Home");
+		Run("Home", string.Empty);
 		Assert.True(Player.instance.cameraPC.gameObject.activeSelf);
 	}
 }
