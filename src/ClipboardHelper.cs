@@ -11,10 +11,9 @@ public class ClipboardHelper : MonoBehaviour
 		// Looked up once and cached in a static field; later calls reuse it.
 		if (m_systemCopyBufferProperty == null)
 		{
-			System.Type T = typeof(GUIUtility);
 			// The property is static and non-public, so it needs these flags. If the lookup fails,
 			// the first clipboard read or write throws.
-			m_systemCopyBufferProperty = T.GetProperty("systemCopyBuffer", BindingFlags.Static | BindingFlags.NonPublic);
+			m_systemCopyBufferProperty = typeof(GUIUtility).GetProperty("systemCopyBuffer", BindingFlags.Static | BindingFlags.NonPublic);
 			if (m_systemCopyBufferProperty == null)
 				throw new System.Exception("Can't access internal member 'GUIUtility.systemCopyBuffer' it may have been removed / renamed");
 		}
@@ -26,12 +25,10 @@ public class ClipboardHelper : MonoBehaviour
 	{
 		get {
 			// The property is static, so the target object passed is null.
-			PropertyInfo P = GetSystemCopyBufferProperty();
-			return (string)P.GetValue(null, null); // scary: we're getting the internal systemCopyBuffer via reflection :/
+			return (string)GetSystemCopyBufferProperty().GetValue(null, null); // scary: we're getting the internal systemCopyBuffer via reflection :/
 		}
 		set {
-			PropertyInfo P = GetSystemCopyBufferProperty();
-			P.SetValue(null, value, null);  // scary: we're setting the internal systemCopyBuffer via reflection :/
+			GetSystemCopyBufferProperty().SetValue(null, value, null);  // scary: we're setting the internal systemCopyBuffer via reflection :/
 		}
 	}
 }

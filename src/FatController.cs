@@ -23,7 +23,7 @@ public class FatController : MonoBehaviour {
 			custom_event.Count = 1;
 			// Sum holds the death height. Below 300 counts as "Floor", anything else as
 			// "Obstacle".
-			custom_event.Sum = (double)Player.instance.transform.position.y;
+			custom_event.Sum = Player.instance.transform.position.y;
 			custom_event.Segmentation = new Dictionary<string, string>();
 			custom_event.Segmentation.Add ("Death Type", 
 			                               Player.instance.transform.position.y < 300 ? "Floor" : "Obstacle");

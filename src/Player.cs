@@ -237,9 +237,8 @@ public class Player : MonoBehaviour {
 			controller.Move(Time.deltaTime * direction);
 
 			//===========================================================================================//
-			Vector3 v = this.transform.position - prev_pos;
 			// Velocity comes from the position change, so collisions are included in it.
-			velocity = v / Time.deltaTime;
+			velocity = (this.transform.position - prev_pos) / Time.deltaTime;
 			prev_pos = this.transform.position;
 
 		} else {
